@@ -1,0 +1,77 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ShopPanel : MonoBehaviour
+{
+    public Image bgImg;
+    public RectTransform recttrans;
+    public Button videoBtn;
+    public Button closeBtn;
+    private System.Action<int> addCoinUI;
+
+    void Awake()
+    {
+        videoBtn.onClick.AddListener(OnAdsBtnClick);
+        closeBtn.onClick.AddListener(OnCloseClick);
+    }
+
+    public void OnAdsBtnClick()
+    {
+        TJAds.Param goPlayVideo = new TJAds.Param();
+        if (TJAds.RewardReady())
+        {
+            GameController.ins.Statistics("new_gold_ad", "观看广告获得金币");
+            TJAds.ShowReward(goPlayVideo);
+
+            // Integer Range excludes the maximum, so 50 to 100 coins.
+            int num = Random.Range(50, 101);
+            GameConstant.addGold(num);
+            if (addCoinUI != null)
+            {
+                addCoinUI(num);
+            }
+        }
+        else
+        {
+            TJApp.ShowToast("暂无广告");
+        }
+        // The panel closes whether or not an ad was ready.
+        Hide();
+    }
+
+    public void OnCloseClick()
+    {
+        Hide();
+    }
+
+    private void Hide()
+    {
+        bgImg.DOFade(0f, 0.3f);
+
+        // Unscaled time lets the slide finish while the game is paused. The panel is deactivated
+        // only once it is off screen at -2700, the same start point Show uses.
+        recttrans.DOAnchorPosY(-2700, .3f).SetUpdate(true).OnComplete(() =>
+        {
+            this.gameObject.SetActive(false);
+        });
+    }
+
+    public void Show(System.Action<int> action = null)
+    {
+        // Dropping the old callback stops coins from being reported to an earlier caller.
+        if (addCoinUI != null)
+        {
+            addCoinUI = null;
+        }
+        addCoinUI = action;
+        this.gameObject.SetActive(true);
+        // Alpha and position are reset first, so each Show animates from the same hidden state.
+        bgImg.color = new Color(0, 0, 0, 0);
+        bgImg.DOFade(0.4f, .3f);
+
+        recttrans.anchoredPosition = new Vector2(0, -2700);
+
+        recttrans.DOAnchorPosY(0, .3f).SetUpdate(true);
+    }
+}
