@@ -46,7 +46,7 @@ public class Ads : MonoBehaviour {
     }
 
     private void Start() {
-
+        showBannerCoroutine = StartCoroutine(ShowBannerLoop());
     }
 
     /// <summary>

@@ -111,7 +111,7 @@ public class DialogLoseUIPanel : MonoBehaviour
 	public void OnCloseLoseUI()
 	{
 		panel.SetActive(false);
-		AudioManager.instance.playClickSound();
+		MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_button);
 		// Restore normal time before loading the main scene.
 		Time.timeScale = 1f;
 		base.gameObject.SetActive(false);
@@ -120,7 +120,7 @@ public class DialogLoseUIPanel : MonoBehaviour
 
 	public void OnSkipClick()
 	{
-		AudioManager.instance.playClickSound();
+		MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_button);
 		// Gold is checked before it is taken, so the balance never goes below zero here.
 		if (GameConstant.getGold() >= 500)
 		{
@@ -156,10 +156,10 @@ public class DialogLoseUIPanel : MonoBehaviour
 
 	public void OnFreeButtonClick()
 	{
-		AudioManager.instance.playClickSound();
+		MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_button);
 		GameController.ins.Statistics("ad_skip", "\u89c2\u770b\u5e7f\u544a\u8df3\u8fc7");
 		TJAds.Param param = new TJAds.Param();
-		param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, delegate
+		param.cbi.Add(TJ.DevKit.EventType.发放奖励, delegate
 		{
 			if (GameConstant.getLevelStarsNumberStatus(LevelSelectController.selectedLevel) <= 0)
 			{
@@ -170,7 +170,7 @@ public class DialogLoseUIPanel : MonoBehaviour
 			GameController.ins.nextLevel();
 			PlayerPrefs.GetInt("GameTotleTimes", 0);
 		});
-		param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, delegate
+		param.cbi.Add(TJ.DevKit.EventType.没有广告, delegate
 		{
 			if (!adsSkipClick)
 			{
@@ -190,14 +190,14 @@ public class DialogLoseUIPanel : MonoBehaviour
 
 	public void OnBuyButtonClick()
 	{
-		AudioManager.instance.playClickSound();
+		MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_button);
 		// RefreshUI is passed as the shop callback so the label can count up after a purchase.
 		GameController.ins.shopPanel.Show(RefreshUI);
 	}
 
 	public void OnClosePanelBtnClick()
 	{
-		AudioManager.instance.playClickSound();
+		MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_button);
 		loseRecttrans.DOAnchorPosY(-430f, 0.2f).SetUpdate(isIndependentUpdate: true).OnComplete(delegate
 		{
 			panel.SetActive(false);

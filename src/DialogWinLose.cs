@@ -116,7 +116,7 @@ public class DialogWinLose : MonoBehaviour
 	public void OnWatchAdsGet_3_Stars()
 	{
 		TJAds.Param param = new TJAds.Param();
-		param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, delegate
+		param.cbi.Add(TJ.DevKit.EventType.发放奖励, delegate
 		{
 			GameConstant.setLevelStarsNumberStatus(level, 3);
 			SetTitle(3);
@@ -134,7 +134,7 @@ public class DialogWinLose : MonoBehaviour
 			GameController.ins.Statistics("ad_threestar", "\u89c2\u770b\u5e7f\u544a\u83b7\u5f97\u4e09\u661f");
 			PlayerPrefs.GetInt("GameTotleTimes", 0);
 		});
-		param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, delegate
+		param.cbi.Add(TJ.DevKit.EventType.没有广告, delegate
 		{
 			TJApp.ShowToast("\u6682\u65e0\u5e7f\u544a");
 		});
@@ -144,7 +144,7 @@ public class DialogWinLose : MonoBehaviour
 	public void OnClose()
 	{
 		componments.position = new Vector3(0f, -1500f, 0f);
-		AudioManager.instance.playClickSound();
+		MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_button);
 		Time.timeScale = 1f;
 		base.gameObject.SetActive(value: false);
 		LoadingUIForm.ins.PlayLoadingSceneByName("Main");

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerShuriken : MonoBehaviour
+{
+    public float damage;
+}

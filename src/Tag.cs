@@ -1,0 +1,7 @@
+/// <summary>
+/// Object tags named in code.
+/// </summary>
+public enum Tag
+{
+    playerShuriken
+}
