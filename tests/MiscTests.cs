@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Xunit.Assert;
@@ -8,7 +6,6 @@ using static UnityEngine.Host;
 
 public class MiscTests
 {
-    static GameObject Find(string n) => ((List<GameObject>)typeof(Host).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Find(g => g.name == n);
 
     static GameObject Body(string tag, float x, float y, float vx)
     {
@@ -76,7 +73,7 @@ public class MiscTests
         True(s && s.prisonScript.hasShield);
         Run(0.15f);
         False(s || s.prisonScript.hasShield);
-        var d = Find("D1(Clone)");
+        var d = Find("D1(Clone)")[0];
         Equal(new Vector2(3, 0), d.GetComponent<Rigidbody2D>().velocity);
         Equal(1, d.transform.position.y);
         Run(3.7f);
@@ -88,7 +85,7 @@ public class MiscTests
         Frame();
         True(e.isDead && !e.hasShield && !s2);
         Equal(new Vector2(0, 1), e.body.velocity);
-        Equal(new Vector2(0, 10), Find("D5(Clone)").GetComponent<Rigidbody2D>().velocity);
+        Equal(new Vector2(0, 10), Find("D5(Clone)")[0].GetComponent<Rigidbody2D>().velocity);
         ShieldCollisionCheck Shield(float y)
         {
             var c = Make("S", null, typeof(BoxCollider2D)).AddComponent<ShieldCollisionCheck>();
