@@ -39,7 +39,6 @@ namespace UnityEngine
 
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
-        public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
@@ -98,7 +97,6 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Clamp01(float f) => Math.Clamp(f, 0, 1);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static int RoundToInt(float f) => (int)Math.Round(f);
     }
 
@@ -107,6 +105,5 @@ namespace UnityEngine
         internal static System.Random rng = new System.Random();
         /// <summary>Integer range: the maximum is excluded.</summary>
         public static int Range(int min, int max) => rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 }

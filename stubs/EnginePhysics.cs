@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
-    public struct ContactFilter2D { public bool useTriggers; }
+    public struct ContactFilter2D { }
 
     public struct RaycastHit2D
     {
@@ -60,7 +60,7 @@ namespace UnityEngine
             foreach (var own in all.Where(c => c.attachedRigidbody == this))
             {
                 own.GetBounds(out var amin, out var amax);
-                foreach (var other in all.Where(c => c.attachedRigidbody != this && (!c.isTrigger || contactFilter.useTriggers)))
+                foreach (var other in all.Where(c => c.attachedRigidbody != this && !c.isTrigger))
                 {
                     other.GetBounds(out var bmin, out var bmax);
                     float enter = 0, exit = 1;
@@ -143,7 +143,6 @@ namespace UnityEngine
     {
         private Vector2[][] paths = { new Vector2[0] };
         public int pathCount { get => paths.Length; set => Array.Resize(ref paths, value); }
-        public Vector2[] points { get => GetPath(0); set => SetPath(0, value); }
         public Vector2[] GetPath(int index) => (Vector2[])paths[index].Clone();
         public void SetPath(int index, Vector2[] path) => paths[index] = (Vector2[])path.Clone();
         protected override IEnumerable<Vector2> LocalPoints() => paths.SelectMany(p => p);

@@ -213,7 +213,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public MainModule main => new MainModule { duration = duration };
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public class AudioClip : Object
