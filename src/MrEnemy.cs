@@ -14,7 +14,7 @@ public class MrEnemy : MonoBehaviour
     {
         isDead = true;
         MrAudioManager.Instance.PlayDeathAudio();
-        if (MrGameController.Instance.currentMrLevel.IsSuccessLevel())
+        if (MrGameController.isStart && MrGameController.Instance.currentMrLevel.IsSuccessLevel())
         {
             MrUIManager.Instance.mrGamePanel.DisplayWinPanel();
         }

@@ -26,6 +26,7 @@ public class MrGamePanel : MonoBehaviour
 
     public void DisplaySkipPanel()
     {
+        MrGameController.isStart = false;
         PlayerPrefs.SetInt("GameOverTimes", PlayerPrefs.GetInt("GameOverTimes", 0) + 1);
         MrAdManager.Instance.EnableCommentPanel();
         loseDialog.gameObject.SetActive(true);
@@ -36,6 +37,7 @@ public class MrGamePanel : MonoBehaviour
     /// </summary>
     public void DisplayWinPanel()
     {
+        MrGameController.isStart = false;
         int level = MrGameController.currentLevelId;
         int stars = bulletCount >= 2 ? 3 : bulletCount + 1;
         int coins = stars * 10;

@@ -48,4 +48,34 @@ public class LevelTests
         Equal(10, GameConstant.getGold());
         Empty(Host.Errors);
     }
+
+    static void Tap(Vector2 aim)
+    {
+        GameScene.Point(aim, true);
+        Host.Frame();
+        GameScene.Point(aim, false);
+        Host.Frame();
+    }
+
+    [Fact]
+    public void LevelEndsOnceAndStopsTheGun()
+    {
+        World.Game();
+        Tap(Hit);
+        Tap(new Vector2(0, -9));
+        Tap(new Vector2(0, -9));
+        Host.Run(2);
+        True(GameScene.Enemy.isDead);
+        True(P.loseDialog.gameObject.activeSelf);
+        False(P.winDialog.gameObject.activeSelf);
+        DoesNotContain("LevelFinish Level1", TJGsa.records);
+        Equal(0, GameConstant.getGold());
+        Equal(0, GameConstant.getLevelStarsNumberStatus(1));
+        World.Game();
+        GameScene.Shoot(Hit);
+        Tap(Hit);
+        Equal(2, P.bulletCount);
+        Empty(MrGameController.Instance.currentLevelObj.GetComponentsInChildren<MrBullet>());
+        Empty(Host.Errors);
+    }
 }
