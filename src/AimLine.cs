@@ -22,9 +22,9 @@ public class AimLine : MonoBehaviour {
         if (Input.GetMouseButton(0))
         {
             line.enabled = true; //真时显示线条
-            // Input.mousePosition has z of 0, so this point lies in the camera's own plane, not at
-            // this object's depth.
+            // The pointer's point is put at this object's depth.
             touthPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            touthPos.z = transform.position.z;
             Vector3 mouse = this.gameObject.transform.position;
             line.SetPosition(0, mouse); //设置端点0位置为mouse位置
             line.SetPosition(1, touthPos); //设置端点1位置为手指位置

@@ -73,15 +73,14 @@ public class DialogWinLose : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("RateWeGame", 0) != 1)
 		{
-			// Games are counted per day of the month, so the key repeats each month; the rating
-			// prompt shows once on the fifth game of a day.
-			int num = PlayerPrefs.GetInt("TodayGameTimes" + DateTime.Now.Day, 0);
+			// Games are counted by the date; the rating prompt shows once on the fifth game of a day.
+			int num = PlayerPrefs.GetInt("TodayGameTimes" + DateTime.Now.ToString("yyyyMMdd"), 0);
 			num++;
-			PlayerPrefs.SetInt("TodayGameTimes" + DateTime.Now.Day, num);
-			if (PlayerPrefs.GetString("PopRateWeGameTime", DateTime.MinValue.ToString()) != DateTime.Now.Day.ToString() && PlayerPrefs.GetInt("TodayGameTimes" + DateTime.Now.Day, 0) == 5)
+			PlayerPrefs.SetInt("TodayGameTimes" + DateTime.Now.ToString("yyyyMMdd"), num);
+			if (PlayerPrefs.GetString("PopRateWeGameTime", DateTime.MinValue.ToString()) != DateTime.Now.ToString("yyyyMMdd") && PlayerPrefs.GetInt("TodayGameTimes" + DateTime.Now.ToString("yyyyMMdd"), 0) == 5)
 			{
 				GameController.ins.guidePanel.SetActive(value: true);
-				PlayerPrefs.SetString("PopRateWeGameTime", DateTime.Now.Day.ToString());
+				PlayerPrefs.SetString("PopRateWeGameTime", DateTime.Now.ToString("yyyyMMdd"));
 			}
 		}
 		GameController.ins.Statistics("game_clear", "\u6e38\u620f\u901a\u5173");

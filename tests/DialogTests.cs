@@ -161,6 +161,9 @@ public class DialogTests
     public void ThreeStarsAndRateGuideOnFifthGame()
     {
         World.Game();
+        // What the same day of an earlier month left under the old day-of-month keys.
+        PlayerPrefs.SetInt("TodayGameTimes" + System.DateTime.Now.Day, 7);
+        PlayerPrefs.SetString("PopRateWeGameTime", System.DateTime.Now.Day.ToString());
         for (int i = 0; i < 5; i++)
         {
             False(G.guidePanel.activeSelf);

@@ -15,14 +15,16 @@ public class ShotTests
         LineRenderer l = null;
         World.Scene(() =>
         {
-            Add<Camera>("C").tag = "MainCamera";
+            var c = Add<Camera>("C");
+            c.tag = "MainCamera";
+            c.transform.position = new Vector3(0, 0, -10);
             (l = Make("A", null, typeof(LineRenderer), typeof(AimLine)).GetComponent<LineRenderer>()).transform.position = new Vector3(1, 2);
         });
         Point(new Vector2(3, 4), true);
         Frame();
         True(l.enabled && l.startWidth == 0.02f && l.endWidth == 0.02f && l.startColor.Equals(Color.red) && l.endColor.Equals(Color.red));
         Equal(new Vector3(1, 2), l.GetPosition(0));
-        Equal(new Vector2(3, 4), (Vector2)l.GetPosition(1));
+        Equal(new Vector3(3, 4), l.GetPosition(1));
         Point(new Vector2(3, 4), false);
         Frame();
         False(l.enabled);
