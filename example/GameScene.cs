@@ -5,8 +5,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The game scene, built in code as the engine would build it from its scene data: the managers,
-/// the UI with both dialogs, and one level with a gun, an enemy, a wood block and a TNT block.
+/// The launch and game scenes, built in code as the engine would build them from their scene data: the
+/// loading form with the ad manager; the managers, the UI with both dialogs, and one level with a gun,
+/// an enemy, a wood block and a TNT block.
 /// </summary>
 public static class GameScene
 {
@@ -14,6 +15,13 @@ public static class GameScene
     public static MrEnemy Enemy;
     public static MrWood Wood;
     public static MrBlockTNT Tnt;
+
+    /// <summary>Starts a run as the game's launch scene does: it is loaded once, then hands on to "Game".</summary>
+    public static void Launch()
+    {
+        Host.Load("Launch", BuildLaunch);
+        Load();
+    }
 
     /// <summary>Registers the scene as "Game" and loads it; reloading it (the next level) builds it again.</summary>
     public static void Load() => Host.Load("Game", Build);
@@ -36,6 +44,23 @@ public static class GameScene
 
     private static T Ui<T>(string name, Transform parent) where T : Component => Ui(name, parent).gameObject.AddComponent<T>();
 
+    /// <summary>The launch scene: the loading form, kept across scene loads, with the ad manager and its UI under it.</summary>
+    private static void BuildLaunch()
+    {
+        var canvas = Ui("Canvas", Add<LoadingUIForm>("LoadingUIForm").transform);
+        var ad = Add<MrAdManager>("AdManager", canvas);
+        ad.isOpenAd = true;
+        ad.tipsTxt = Ui<Text>("Tips", canvas);
+        ad.tipsTxt.gameObject.SetActive(false);
+        ad.commitPanel = Ui("CommentPanel", canvas, false);
+        ad.commitBg = Ui("CommentBg", ad.commitPanel);
+        ad.redeemPanel = Ui("RedeemPanel", canvas, false);
+        ad.redeemBg = Ui("RedeemBg", ad.redeemPanel);
+        ad.redeemInput = Ui<InputField>("RedeemInput", ad.redeemBg);
+        ad.hutuiImg = Ui<Image>("HuTui", canvas);
+        ad.coinEffect = Add<ParticleSystem>("CoinEffect", canvas);
+    }
+
     private static void Build()
     {
         var camera = Add<Camera>("Main Camera");
@@ -51,17 +76,6 @@ public static class GameScene
         audio.otherAudio = Add<AudioSource>("Other", audio.transform);
 
         var canvas = Ui("Canvas", null);
-        var ad = Add<MrAdManager>("AdManager", canvas);
-        ad.isOpenAd = true;
-        ad.tipsTxt = Ui<Text>("Tips", canvas);
-        ad.tipsTxt.gameObject.SetActive(false);
-        ad.commitPanel = Ui("CommentPanel", canvas, false);
-        ad.commitBg = Ui("CommentBg", ad.commitPanel);
-        ad.redeemPanel = Ui("RedeemPanel", canvas, false);
-        ad.redeemBg = Ui("RedeemBg", ad.redeemPanel);
-        ad.redeemInput = Ui<InputField>("RedeemInput", ad.redeemBg);
-        ad.hutuiImg = Ui<Image>("HuTui", canvas);
-        ad.coinEffect = Add<ParticleSystem>("CoinEffect", canvas);
         Add<Ads>("Ads");
 
         var game = Add<GameController>("GameController");
@@ -74,7 +88,6 @@ public static class GameScene
         game.shopPanel.recttrans = Ui("ShopContent", game.shopPanel.transform);
         game.shopPanel.videoBtn = Ui<Button>("VideoButton", game.shopPanel.recttrans);
         game.shopPanel.closeBtn = Ui<Button>("CloseButton", game.shopPanel.recttrans);
-        Add<LoadingUIForm>("LoadingUIForm");
 
         var ui = Add<MrUIManager>("UIManager", canvas);
         ui.mrMainPanel = Ui<MrMainPanel>("MainPanel", canvas);

@@ -15,7 +15,7 @@ public static class Program
             ? new Vector2(float.Parse(args[0], CultureInfo.InvariantCulture), float.Parse(args[1], CultureInfo.InvariantCulture))
             : new Vector2(0, 3);
         Host.Reset();
-        GameScene.Load();
+        GameScene.Launch();
         Host.Frame();
         var panel = MrUIManager.Instance.mrGamePanel;
         while (!panel.winDialog.gameObject.activeSelf && !panel.loseDialog.gameObject.activeSelf && panel.IsCanShoot())

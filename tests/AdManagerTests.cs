@@ -8,21 +8,28 @@ public class AdManagerTests
     static MrAdManager M => MrAdManager.Instance;
     static bool Open => M.commitPanel.gameObject.activeSelf;
     static void Games(int n) { for (int i = 0; i < n; i++) M.EnableCommentPanel(); }
-    static void Reload() { GameScene.Load(); Host.Frame(); }
+    // A new run: the launch scene's objects are gone, the saved data stays.
+    static void Relaunch() { UnityEngine.Object.Destroy(LoadingUIForm.ins.gameObject); Host.Frame(); GameScene.Launch(); Host.Frame(); }
 
     [Fact]
     public void RatePromptOnFourthGame()
     {
         World.Game();
-        Games(3);
-        False(Open);
-        Games(1);
+        var m = M;
+        for (int i = 0; i < 4; i++)
+        {
+            False(Open);
+            GameScene.Shoot(new Vector2(0, 3));
+            GameController.ins.nextLevel();
+            Host.Run(0.05f);
+        }
+        Same(m, M);
         True(Open);
         M.CommitBtnClick();
         Host.Run(0.5f);
         False(Open);
         Equal("market://details?id=com.company.shooter", Host.OpenedUrl);
-        Equal(500, GameConstant.getGold());
+        Equal(4 * 30 + 500, GameConstant.getGold());
         Empty(Host.Errors);
     }
 
@@ -46,11 +53,11 @@ public class AdManagerTests
         False(Open);
         var y = DateTime.Now.AddDays(-1);
         PlayerPrefs.SetString("CommentTime", y.Year + "," + y.Month + "," + y.Day);
-        Reload();
+        Relaunch();
         Games(4);
         True(Open);
         M.CommitBtnClick();
-        Reload();
+        Relaunch();
         Games(8);
         False(Open);
         Empty(Host.Errors);
@@ -85,7 +92,7 @@ public class AdManagerTests
         False(M.RedeemCode("BHCRXS000002"));
         True(M.RedeemCode("CHCRXS000001"));
         Equal("nyy", PlayerPrefs.GetString("REDEEM"));
-        Reload();
+        Relaunch();
         False(M.RedeemCode("CHCRXS000001"));
         True(M.RedeemCode("AHCRXS000001"));
         Equal(1500, GameConstant.getGold());

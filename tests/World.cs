@@ -15,12 +15,12 @@ public static class World
         Host.Load("Test", build);
     }
 
-    /// <summary>The example's game scene, level 1, after its first frame.</summary>
+    /// <summary>The example's launch scene handed on to the game scene, level 1, after its first frame.</summary>
     public static void Game()
     {
         Host.Reset();
         LevelSelectController.selectedLevel = 1;
-        GameScene.Load();
+        GameScene.Launch();
         Host.Frame();
     }
 
