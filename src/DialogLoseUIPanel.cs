@@ -164,8 +164,8 @@ public class DialogLoseUIPanel : MonoBehaviour
 			if (GameConstant.getLevelStarsNumberStatus(LevelSelectController.selectedLevel) <= 0)
 			{
 				GameConstant.setLevelStarsNumberStatus(LevelSelectController.selectedLevel, 1);
-				PlayerPrefs.SetInt("GameOverTimes", 0);
 			}
+			PlayerPrefs.SetInt("GameOverTimes", 0);
 			base.gameObject.SetActive(false);
 			GameController.ins.nextLevel();
 			PlayerPrefs.GetInt("GameTotleTimes", 0);

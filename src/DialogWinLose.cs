@@ -131,6 +131,8 @@ public class DialogWinLose : MonoBehaviour
 			getCoinsValue.text = "+" + get_coins_number;
 			currencyCoin.text = GameConstant.getGold().ToString();
 			GameController.ins.Statistics("ad_threestar", "\u89c2\u770b\u5e7f\u544a\u83b7\u5f97\u4e09\u661f");
+			// The offer is taken once per open dialog.
+			watchAdsGet_3_stars.gameObject.SetActive(value: false);
 			PlayerPrefs.GetInt("GameTotleTimes", 0);
 		});
 		param.cbi.Add(TJ.DevKit.EventType.没有广告, delegate

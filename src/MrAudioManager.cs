@@ -33,6 +33,10 @@ public class MrAudioManager : MonoBehaviour
         {
             PlayerPrefs.SetString("IsAudio", value.ToString());
             normalAudio.mute = !value;
+            if (otherAudio != null)
+            {
+                otherAudio.mute = !value;
+            }
         }
     }
     public bool IsMusic
@@ -69,6 +73,10 @@ public class MrAudioManager : MonoBehaviour
         // setting is changed.
         bgAudio.mute = !IsMusic;
         normalAudio.mute = !IsAudio;
+        if (otherAudio != null)
+        {
+            otherAudio.mute = !IsAudio;
+        }
     }
 
     #region 播放背景音乐

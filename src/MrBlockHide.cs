@@ -204,7 +204,7 @@ public class MrBlockHide : MonoBehaviour
                 double x, y;
 
                 // If one edge is vertical, plug its x into the other line's equation. Two parallel
-                // edges make the last branch divide by zero.
+                // edges (a straight run through the corner) meet at the shifted corner itself.
                 if (x1 == x2 && x5 != x6)
                 {
                     x = x1;
@@ -216,6 +216,11 @@ public class MrBlockHide : MonoBehaviour
                     x = x5;
 
                     y = k1 * x + b1;
+                }
+                else if (x1 == x2 || k1 == k2)
+                {
+                    x = x1;
+                    y = y1;
                 }
                 else
                 {

@@ -48,6 +48,11 @@ public class MrBlockTNT : MonoBehaviour
 
     public void TNTBOMB()
     {
+        // An exploded block has its sprite hidden; it goes off only once.
+        if (!spriteRenderer.enabled)
+        {
+            return;
+        }
         MrAudioManager.Instance.PlayerPlayAudio("AudioClip/bomb");
 
         for (int i = 0; i < psOjbs.Length; i++)
@@ -59,6 +64,7 @@ public class MrBlockTNT : MonoBehaviour
             Destroy(ropeObj);
         }
 
+        collid.enabled = false;
         // The blast trigger is switched on; nearby TNT and Wood are handled in OnTriggerEnter2D.
         tntEffectCollider.enabled = true;
 

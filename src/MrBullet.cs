@@ -41,8 +41,8 @@ public class MrBullet : MonoBehaviour
         rigid.velocity = rigid.velocity.normalized * speedValue;
         
 
-        // Check potential collisions
-        count = rigid.Cast(speed, contactFilter2D, raycastHit2D, 0.02f);
+        // Check potential collisions along the current direction, which changes with each bounce
+        count = rigid.Cast(rigid.velocity, contactFilter2D, raycastHit2D, 0.02f);
         
         if (count > 0)
         {

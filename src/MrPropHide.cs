@@ -185,6 +185,11 @@ public class MrPropHide : MonoBehaviour
                     final_x = x_1;
                     final_y = min_k * final_x + min_delta;
                 }
+                else if (a == c || min_k == max_k) {
+                    // Parallel edges (a straight run through the corner) meet at the shifted corner itself.
+                    final_x = a;
+                    final_y = b;
+                }
                 else {
                     // Crossing of y = k1·x + d1 and y = k2·x + d2 is x = (d2 − d1) / (k1 − k2).
                     final_x = (max_delta - min_delta) / (min_k - max_k);

@@ -22,15 +22,18 @@ public class ShopPanel : MonoBehaviour
         if (TJAds.RewardReady())
         {
             GameController.ins.Statistics("new_gold_ad", "观看广告获得金币");
-            TJAds.ShowReward(goPlayVideo);
-
-            // Integer Range excludes the maximum, so 50 to 100 coins.
-            int num = Random.Range(50, 101);
-            GameConstant.addGold(num);
-            if (addCoinUI != null)
+            // The coins are given only when the ad grants its reward.
+            goPlayVideo.cbi.Add(TJ.DevKit.EventType.发放奖励, delegate
             {
-                addCoinUI(num);
-            }
+                // Integer Range excludes the maximum, so 50 to 100 coins.
+                int num = Random.Range(50, 101);
+                GameConstant.addGold(num);
+                if (addCoinUI != null)
+                {
+                    addCoinUI(num);
+                }
+            });
+            TJAds.ShowReward(goPlayVideo);
         }
         else
         {
@@ -47,10 +50,10 @@ public class ShopPanel : MonoBehaviour
 
     private void Hide()
     {
-        bgImg.DOFade(0f, 0.3f);
+        bgImg.DOFade(0f, 0.3f).SetUpdate(true);
 
-        // Unscaled time lets the slide finish while the game is paused. The panel is deactivated
-        // only once it is off screen at -2700, the same start point Show uses.
+        // Unscaled time lets the fade and slide finish while the game is paused. The panel is
+        // deactivated only once it is off screen at -2700, the same start point Show uses.
         recttrans.DOAnchorPosY(-2700, .3f).SetUpdate(true).OnComplete(() =>
         {
             this.gameObject.SetActive(false);
@@ -68,7 +71,7 @@ public class ShopPanel : MonoBehaviour
         this.gameObject.SetActive(true);
         // Alpha and position are reset first, so each Show animates from the same hidden state.
         bgImg.color = new Color(0, 0, 0, 0);
-        bgImg.DOFade(0.4f, .3f);
+        bgImg.DOFade(0.4f, .3f).SetUpdate(true);
 
         recttrans.anchoredPosition = new Vector2(0, -2700);
 

@@ -41,19 +41,20 @@ public static class TJAds
 
     public static List<Tag> tags = new List<Tag>();   // configured ad networks
     public static bool rewardReady = true;
+    public static bool rewardSkipped = false;   // a test sets it: the player closes the ad before its end
 
     public static void ShowBanner(Param p) { Debug.Log("TJAds.ShowBanner " + p.place); }
     public static void RemoveBanner() { Debug.Log("TJAds.RemoveBanner"); }
     public static void ShowNormal(Param p) { Debug.Log("TJAds.ShowNormal " + p.place); }
     public static bool RewardReady() { return rewardReady; }
 
-    // A ready reward ad grants the reward and then closes; otherwise there is no ad.
+    // A ready reward ad grants the reward (none when skipped) and then closes; otherwise there is no ad.
     public static void ShowReward(Param p)
     {
-        Debug.Log("TJAds.ShowReward " + (rewardReady ? "rewarded" : "no ad"));
+        Debug.Log("TJAds.ShowReward " + (rewardReady ? (rewardSkipped ? "skipped" : "rewarded") : "no ad"));
         if (rewardReady)
         {
-            Fire(p.cbi, TJ.DevKit.EventType.发放奖励);
+            Fire(p.cbi, rewardSkipped ? TJ.DevKit.EventType.不发奖励 : TJ.DevKit.EventType.发放奖励);
             Fire(p.cbi, TJ.DevKit.EventType.关闭);
         }
         else

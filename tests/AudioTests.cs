@@ -15,7 +15,7 @@ public class AudioTests
         a.IsAudio = false;
         Equal("False", PlayerPrefs.GetString("IsMusic"));
         Equal("False", PlayerPrefs.GetString("IsAudio"));
-        True(a.bgAudio.mute && a.normalAudio.mute);
+        True(a.bgAudio.mute && a.normalAudio.mute && a.otherAudio.mute);
         a.IsMusic = true;
         False(a.bgAudio.mute);
         a.StopBGM();

@@ -192,6 +192,11 @@ public class DialogTests
         Equal(got, GameConstant.getGold());
         Host.Run(0.5f);
         False(s.gameObject.activeSelf);
+        TJAds.rewardSkipped = true;
+        s.Show(n => got = -1);
+        s.videoBtn.onClick.Invoke();
+        InRange(got, 50, 100);
+        Equal(got, GameConstant.getGold());
         Empty(Host.Errors);
     }
 

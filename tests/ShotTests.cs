@@ -114,7 +114,9 @@ public class ShotTests
         True(last && !lose.activeSelf);
         Run(0.3f);
         True(!last && lose.activeSelf);
-        New(0, 1.84f, Vector2.up);
+        var bounced = New(0, 1.84f, -Vector2.up);
+        Frame();
+        bounced.rigid.velocity = Vector2.up;
         Run(0.03f);
         True(Enemy.isDead && Time.timeScale == 0.5f);
         Run(0.2f);
