@@ -102,7 +102,7 @@ public class DialogWinLose : MonoBehaviour
 			}
 		}
 		// The controls slide in after 0.5 s per star, letting each star animation finish first.
-		componments.DOLocalMoveY(0f, 0.2f).SetDelay(0.5f * (float)startCount).SetUpdate(isIndependentUpdate: true)
+		componments.DOLocalMoveY(0f, 0.2f).SetDelay(0.5f * startCount).SetUpdate(isIndependentUpdate: true)
 			.SetEase(Ease.Linear);
 	}
 

@@ -261,7 +261,6 @@ public class MrAdManager : MonoBehaviour
             ShowTips("无效的兑换码");
             return false;
         }
-        foot = int.Parse(inputFoot);
         if (inputHead == "AHCRXS")//互推
         {
             if (foot >= 1 && foot <= 999999 && redeemType[0] == "n")

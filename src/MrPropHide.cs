@@ -63,11 +63,11 @@ public class MrPropHide : MonoBehaviour
 				if (this.GetComponent<LineRenderer> ()) {
 					line [j] = this.GetComponent<LineRenderer> ();
 				} else {
-					line [j] = (LineRenderer)this.gameObject.AddComponent<LineRenderer> ();
+					line [j] = this.gameObject.AddComponent<LineRenderer> ();
 
 				}
 			} else {
-				line [j] = (LineRenderer)(new GameObject ("MeshLine" + j, typeof(LineRenderer)).GetComponent<LineRenderer> ());
+				line [j] = new GameObject ("MeshLine" + j, typeof(LineRenderer)).GetComponent<LineRenderer> ();
 				line [j].transform.parent = this.transform;
 				line [j].transform.localPosition = Vector3.back * 0.1f;
 				line [j].transform.localScale = Vector3.one;
@@ -92,8 +92,8 @@ public class MrPropHide : MonoBehaviour
 				// Perpendicular to the edge toward the next vertex. The previous-edge normal below
 				// is built with the reversed vector and Vector3.back, so both normals point to the
 				// same side.
-				Vector3 zz = Vector3.Cross ((Vector3)vec2, Vector3.forward);
-				Vector2 v1 = (Vector2)zz.normalized;
+				Vector3 zz = Vector3.Cross (vec2, Vector3.forward);
+				Vector2 v1 = zz.normalized;
 
 
                 Vector2 pointA;
@@ -140,8 +140,8 @@ public class MrPropHide : MonoBehaviour
 
              
                 Vector2 vec2_2 = this.collider2dPoints[i] - this.collider2dPoints[index2];
-                Vector3 zz_2 = Vector3.Cross((Vector3)vec2_2, Vector3.back);
-                Vector2 v2 = (Vector2)zz_2.normalized;
+                Vector3 zz_2 = Vector3.Cross(vec2_2, Vector3.back);
+                Vector2 v2 = zz_2.normalized;
                 Vector2 pointA_2;
                 Vector2 pointB_2;
                 if (j == 0) {

@@ -14,7 +14,7 @@ public class ShieldCollisionCheck : MonoBehaviour
         if (tagstr == Tag.playerShuriken.ToString()||tagstr == "metalBox" || tagstr == "woodenBox" || tagstr == "woodenBar" || tagstr == "woodenBarWithSteel" || tagstr == "metalBall")
         {
             prisonScript.ShieldCollisionWasHit();
-            GameObject rub = (GameObject)Instantiate(shieldPrefab);
+            GameObject rub = Instantiate(shieldPrefab);
             rub.GetComponent<Rigidbody2D>().AddForce(coll.relativeVelocity * 30);
             rub.transform.position = transform.position;
             // Debris lives for the shield's y plus 3.0 seconds, so at y = 1 it lasts 4 s.
@@ -26,7 +26,7 @@ public class ShieldCollisionCheck : MonoBehaviour
     public void WasHitByBomb(Vector2 power)
     {
         prisonScript.killedByDynamite(power);
-        GameObject rub = (GameObject)Instantiate(shieldPrefab);
+        GameObject rub = Instantiate(shieldPrefab);
         // Bomb debris is pushed with power ×10; collision debris uses relative velocity ×30.
         rub.GetComponent<Rigidbody2D>().AddForce(power * 10);
         rub.transform.position = transform.position;
