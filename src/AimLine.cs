@@ -4,7 +4,7 @@ using UnityEngine;
 /// </summary>
 public class AimLine : MonoBehaviour {
     LineRenderer line;
-    Vector3 touthPos;
+    Vector3 touchPos;
 
     void Start() {
         line = GetComponent<LineRenderer>(); //获取LineRenderer组件
@@ -23,11 +23,10 @@ public class AimLine : MonoBehaviour {
         {
             line.enabled = true; //真时显示线条
             // The pointer's point is put at this object's depth.
-            touthPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            touthPos.z = transform.position.z;
-            Vector3 mouse = this.gameObject.transform.position;
-            line.SetPosition(0, mouse); //设置端点0位置为mouse位置
-            line.SetPosition(1, touthPos); //设置端点1位置为手指位置
+            touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            touchPos.z = transform.position.z;
+            line.SetPosition(0, transform.position); //设置端点0位置为自身位置
+            line.SetPosition(1, touchPos); //设置端点1位置为手指位置
         }
         else {
             line.enabled = false; //另外都是假。不显示

@@ -33,7 +33,7 @@ public class DialogWinLose : MonoBehaviour
 
 	public GameObject addCoinsBtn;
 
-	private int currencyStar;
+	private int currentStar;
 
 	private int get_coins_number;
 
@@ -56,7 +56,7 @@ public class DialogWinLose : MonoBehaviour
 		getCoinsGo.SetActive(Ads.ins.HasAds);
 	}
 
-	public void InitDialogWinLose(int startCount, int currencyLevel, int coins)
+	public void InitDialogWinLose(int starCount, int currentLevel, int coins)
 	{
 		get_coins_number = coins;
 		getCoinsValue.text = "+" + coins;
@@ -64,19 +64,19 @@ public class DialogWinLose : MonoBehaviour
 		getCoinsGo.SetActive(coins != 0);
 		adsIcon.SetActive(Ads.ins.HasAds);
 		currencyCoin.text = GameConstant.getGold().ToString();
-		currencyStar = startCount;
+		currentStar = starCount;
 		watchAdsGet_3_stars.gameObject.SetActive(value: false);
 		// The three-star ad is offered only for ratings below three and only when ads exist.
-		if (startCount != 3)
+		if (starCount != 3)
 		{
 			watchAdsGet_3_stars.gameObject.SetActive(Ads.ins.HasAds);
 		}
 		if (PlayerPrefs.GetInt("RateWeGame", 0) != 1)
 		{
 			// Games are counted by the date; the rating prompt shows once on the fifth game of a day.
-			int num = PlayerPrefs.GetInt("TodayGameTimes" + DateTime.Now.ToString("yyyyMMdd"), 0);
-			num++;
-			PlayerPrefs.SetInt("TodayGameTimes" + DateTime.Now.ToString("yyyyMMdd"), num);
+			int todayGameTimes = PlayerPrefs.GetInt("TodayGameTimes" + DateTime.Now.ToString("yyyyMMdd"), 0);
+			todayGameTimes++;
+			PlayerPrefs.SetInt("TodayGameTimes" + DateTime.Now.ToString("yyyyMMdd"), todayGameTimes);
 			if (PlayerPrefs.GetString("PopRateWeGameTime", DateTime.MinValue.ToString()) != DateTime.Now.ToString("yyyyMMdd") && PlayerPrefs.GetInt("TodayGameTimes" + DateTime.Now.ToString("yyyyMMdd"), 0) == 5)
 			{
 				GameController.ins.guidePanel.SetActive(value: true);
@@ -84,15 +84,15 @@ public class DialogWinLose : MonoBehaviour
 			}
 		}
 		GameController.ins.Statistics("game_clear", "\u6e38\u620f\u901a\u5173");
-		if (startCount == 3)
+		if (starCount == 3)
 		{
 			GameController.ins.Statistics("threestar_clear", "\u4e09\u661f\u901a\u5173");
 		}
-		level = currencyLevel;
-		SetTitle(startCount);
+		level = currentLevel;
+		SetTitle(starCount);
 		for (int i = 0; i < starts.Length; i++)
 		{
-			if (i < startCount)
+			if (i < starCount)
 			{
 				starts[i].gameObject.GetComponent<TurnSmall>().Init(i);
 			}
@@ -102,14 +102,14 @@ public class DialogWinLose : MonoBehaviour
 			}
 		}
 		// The controls slide in after 0.5 s per star, letting each star animation finish first.
-		componments.DOLocalMoveY(0f, 0.2f).SetDelay(0.5f * startCount).SetUpdate(isIndependentUpdate: true)
+		componments.DOLocalMoveY(0f, 0.2f).SetDelay(0.5f * starCount).SetUpdate(isIndependentUpdate: true)
 			.SetEase(Ease.Linear);
 	}
 
-	private void SetTitle(int startNumber)
+	private void SetTitle(int starNumber)
 	{
-		// startNumber must be 1 to 3; zero would index -1 and throw.
-		titleImage.sprite = dicsctiptTitle[startNumber - 1];
+		// starNumber must be 1 to 3; zero would index -1 and throw.
+		titleImage.sprite = dicsctiptTitle[starNumber - 1];
 	}
 
 	public void OnWatchAdsGet_3_Stars()
@@ -119,15 +119,15 @@ public class DialogWinLose : MonoBehaviour
 		{
 			GameConstant.setLevelStarsNumberStatus(level, 3);
 			SetTitle(3);
-			// Starts at currencyStar - 1, replaying the last earned star along with the missing
+			// Starts at currentStar - 1, replaying the last earned star along with the missing
 			// ones.
-			for (int j = currencyStar - 1; j < starts.Length; j++)
+			for (int j = currentStar - 1; j < starts.Length; j++)
 			{
 				starts[j].gameObject.GetComponent<TurnSmall>().Init(j);
 			}
 			// Each missing star adds 10 coins, e.g. one star gives (3 - 1) * 10 = 20.
-			get_coins_number += (3 - currencyStar) * 10;
-			GameConstant.addGold((3 - currencyStar) * 10);
+			get_coins_number += (3 - currentStar) * 10;
+			GameConstant.addGold((3 - currentStar) * 10);
 			getCoinsValue.text = "+" + get_coins_number;
 			currencyCoin.text = GameConstant.getGold().ToString();
 			GameController.ins.Statistics("ad_threestar", "\u89c2\u770b\u5e7f\u544a\u83b7\u5f97\u4e09\u661f");

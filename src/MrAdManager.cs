@@ -177,7 +177,7 @@ public class MrAdManager : MonoBehaviour
         }
         string[] commentTimes = commentTime.Split(',');//取出是哪一天,跨天后才能展示
         int year = int.Parse(commentTimes[0]);
-        int mouth = int.Parse(commentTimes[1]);
+        int month = int.Parse(commentTimes[1]);
         int day = int.Parse(commentTimes[2]);
         // Any nonzero flag skips the date checks and returns false.
         if (PlayerPrefs.GetInt("TodayIsComment")==0)
@@ -185,7 +185,7 @@ public class MrAdManager : MonoBehaviour
             //当前年月日都大于评论时的年月日
             if (System.DateTime.Now.Year > year)
                 return true;
-            if (System.DateTime.Now.Month > mouth)
+            if (System.DateTime.Now.Month > month)
                 return true;
             if (System.DateTime.Now.Day > day)
                 return true;
@@ -212,7 +212,7 @@ public class MrAdManager : MonoBehaviour
         }
         string[] commentTimes = commentTime.Split(',');//取出是哪一天,跨天后才能展示
         int year = int.Parse(commentTimes[0]);
-        int mouth = int.Parse(commentTimes[1]);
+        int month = int.Parse(commentTimes[1]);
         int day = int.Parse(commentTimes[2]);
         //当前年月日都大于评论时的年月日
         if (System.DateTime.Now.Year > year)
@@ -221,7 +221,7 @@ public class MrAdManager : MonoBehaviour
             return;
         }
             
-        if (System.DateTime.Now.Month > mouth)
+        if (System.DateTime.Now.Month > month)
         {
             PlayerPrefs.SetInt("TodayIsComment", 0);
             return;

@@ -113,12 +113,12 @@ public class MrBlockHide : MonoBehaviour
             double k2, b2;
             double x4 = 1.0, y4 = 1.0;
             //创建新的顶点坐标数组 第一条线的数据 邻近两条线求交点 画出新的边
-            Vector3[] tempVes = new Vector3[collider2dPoints.Length];
+            Vector3[] linePositions = new Vector3[collider2dPoints.Length];
             for (int i = 0; i < collider2dPoints.Length; i++)
             {
                 //获取下一个点
                 int nextID = (i + 1) < collider2dPoints.Length ? (i + 1) : 0;
-                int befourID = (i - 1) >= 0 ? (i - 1) : collider2dPoints.Length - 1;
+                int beforeID = (i - 1) >= 0 ? (i - 1) : collider2dPoints.Length - 1;
                 var temp = (collider2dPoints[i] - collider2dPoints[nextID]);
                 // Crossing the edge with forward gives a perpendicular, which is the offset
                 // direction for this edge.
@@ -126,10 +126,10 @@ public class MrBlockHide : MonoBehaviour
                 var normalVec = (Vector2)(newVec.normalized);
                 // IsMiddle sets the offset to zero, so the outline runs along the collider edge
                 // itself.
-                var temp1 = 1f;
+                var offsetScale = 1f;
                 if (IsMiddle)
                 {
-                    temp1 = 0f;
+                    offsetScale = 0f;
                 }
 
                 Vector2 frontPos;
@@ -140,13 +140,13 @@ public class MrBlockHide : MonoBehaviour
                 {
                     // The offset is divided by localScale so it stays half of colliderWidth in
                     // world units; with scale 2 and width 0.05 the local offset is 0.0125.
-                    frontPos = collider2dPoints[i] + temp1 * (normalVec * colliderWidth * 0.5f) / (Vector2)transform.localScale;
-                    endPos = collider2dPoints[nextID] + temp1 * (normalVec * colliderWidth * 0.5f) / (Vector2)transform.localScale;
+                    frontPos = collider2dPoints[i] + offsetScale * (normalVec * colliderWidth * 0.5f) / (Vector2)transform.localScale;
+                    endPos = collider2dPoints[nextID] + offsetScale * (normalVec * colliderWidth * 0.5f) / (Vector2)transform.localScale;
                 }
                 else
                 {
-                    frontPos = collider2dPoints[i] - temp1 * (normalVec * colliderWidth * 0.5f) / (Vector2)transform.localScale;
-                    endPos = collider2dPoints[nextID] - temp1 * (normalVec * colliderWidth * 0.5f) / (Vector2)transform.localScale;
+                    frontPos = collider2dPoints[i] - offsetScale * (normalVec * colliderWidth * 0.5f) / (Vector2)transform.localScale;
+                    endPos = collider2dPoints[nextID] - offsetScale * (normalVec * colliderWidth * 0.5f) / (Vector2)transform.localScale;
                 }
                 x1 = frontPos.x;
                 y1 = frontPos.y;
@@ -167,7 +167,7 @@ public class MrBlockHide : MonoBehaviour
                 }
 
                 //往临近的前一个点画第二条线
-                var temp2 = (collider2dPoints[i] - collider2dPoints[befourID]);
+                var temp2 = (collider2dPoints[i] - collider2dPoints[beforeID]);
                 // Uses back rather than forward because this edge points toward the previous
                 // vertex, so the normal lands on the same side as the first edge.
                 var newVec2 = Vector3.Cross(temp2, Vector3.back);
@@ -176,13 +176,13 @@ public class MrBlockHide : MonoBehaviour
                 Vector2 endPos2;
                 if (j == 0)
                 {
-                    frontPos2 = collider2dPoints[i] + temp1 * (normalVec2 * colliderWidth * 0.5f) / (Vector2)transform.localScale;
-                    endPos2 = collider2dPoints[befourID] + temp1 * (normalVec2 * colliderWidth * 0.5f) / (Vector2)transform.localScale;
+                    frontPos2 = collider2dPoints[i] + offsetScale * (normalVec2 * colliderWidth * 0.5f) / (Vector2)transform.localScale;
+                    endPos2 = collider2dPoints[beforeID] + offsetScale * (normalVec2 * colliderWidth * 0.5f) / (Vector2)transform.localScale;
                 }
                 else
                 {
-                    frontPos2 = collider2dPoints[i] - temp1 * (normalVec2 * colliderWidth * 0.5f) / (Vector2)transform.localScale;
-                    endPos2 = collider2dPoints[befourID] - temp1 * (normalVec2 * colliderWidth * 0.5f) / (Vector2)transform.localScale;
+                    frontPos2 = collider2dPoints[i] - offsetScale * (normalVec2 * colliderWidth * 0.5f) / (Vector2)transform.localScale;
+                    endPos2 = collider2dPoints[beforeID] - offsetScale * (normalVec2 * colliderWidth * 0.5f) / (Vector2)transform.localScale;
                 }
                 x5 = frontPos2.x;
                 y5 = frontPos2.y;
@@ -231,7 +231,7 @@ public class MrBlockHide : MonoBehaviour
 
                 Debug.Log("交点坐标：" + x + "----" + y);
                 // z = -1 keeps the outline in front of the sprite.
-                tempVes[i] = new Vector3((float)x, (float)y, -1);
+                linePositions[i] = new Vector3((float)x, (float)y, -1);
             }
             //绘制颜色
             line[j].material = lineMat;
@@ -241,8 +241,8 @@ public class MrBlockHide : MonoBehaviour
             line[j].loop = true;
             line[j].textureMode = LineTextureMode.Tile;
             line[j].numCornerVertices = 3;
-            line[j].positionCount = tempVes.Length;
-            line[j].SetPositions(tempVes);
+            line[j].positionCount = linePositions.Length;
+            line[j].SetPositions(linePositions);
             Debug.Log("绘制完成ID为：" + j);
         }
     }

@@ -33,8 +33,8 @@ public class MrBlockRotate : MonoBehaviour
         if (collision.gameObject.CompareTag("Bullet"))
         {
             Debug.DrawRay(collision.contacts[0].point, collision.contacts[0].normal,Color.red);
-            var eggTrans = collision.contacts[0].point - connectTrans;
-            var distanceValue = eggTrans.magnitude;
+            var hitOffset = collision.contacts[0].point - connectTrans;
+            var distanceValue = hitOffset.magnitude;
             // percent is 0 at the hinge and 1 at the tip. Hits closer than 0.3 are halved, so with
             // force 100 a hit at 0.2 pushes 10, not 20.
             percent = distanceValue / widValue;

@@ -18,12 +18,12 @@ public class MrGun : MonoBehaviour
 
     public Vector2 bulletSpeed;
 
-    private Vector3 tempVer;
+    private Vector3 aimVector;
     private Vector3 handRot;
     private float tempAngle;
     private Vector3 tempNormal;
-    private Vector3 formVector;
-    private Vector3 toVector;
+    private Vector3 pointerPos;
+    private Vector3 gunPointPos;
     private Vector3 lastMousePos;
     private bool isBtnDown;
 
@@ -51,17 +51,17 @@ public class MrGun : MonoBehaviour
             isBtnDown = true;
             // The pointer is projected to z = 0, the gameplay plane, before the aim direction is
             // taken.
-            formVector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            formVector.z = 0;
-            toVector.x = gunPointInitTrans.position.x;
-            toVector.y = gunPointInitTrans.position.y;
-            toVector.z = 0;
+            pointerPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            pointerPos.z = 0;
+            gunPointPos.x = gunPointInitTrans.position.x;
+            gunPointPos.y = gunPointInitTrans.position.y;
+            gunPointPos.z = 0;
 
-            tempVer = formVector - toVector;
+            aimVector = pointerPos - gunPointPos;
             // The sign of the cross product's z tells which side of straight down the pointer is
             // on, since Angle is always 0 to 180.
-            tempNormal = Vector3.Cross(Vector3.down, tempVer);
-            tempAngle = Vector3.Angle(Vector3.down, tempVer);
+            tempNormal = Vector3.Cross(Vector3.down, aimVector);
+            tempAngle = Vector3.Angle(Vector3.down, aimVector);
             if (tempNormal.z > 0)
             {
                 handRot.z = tempAngle;
@@ -75,12 +75,12 @@ public class MrGun : MonoBehaviour
             handRot.y = handTrans.eulerAngles.y;
             // Pointers within 0.2 of the muzzle are ignored so the hand does not spin around
             // wildly.
-            if (tempVer.magnitude > 0.2f)
+            if (aimVector.magnitude > 0.2f)
             {
                 handTrans.eulerAngles = handRot;
             }
 
-            Debug.DrawRay(gunPointTrans.position, tempVer,Color.red);
+            Debug.DrawRay(gunPointTrans.position, aimVector,Color.red);
 
             line.enabled = true;
             line.startWidth = line.endWidth = 0.025f;
@@ -88,7 +88,7 @@ public class MrGun : MonoBehaviour
             // The sign of the x scale flips the aim for a mirrored gun; the line is 20 units long.
             line.SetPosition(1, gunPointTrans.position + gunPointTrans.right * (transform.localScale.x / Mathf.Abs(transform.localScale.x)) * 20);
             frontSight.enabled = true;
-            frontSight.transform.position = formVector - Vector3.forward * 6;
+            frontSight.transform.position = pointerPos - Vector3.forward * 6;
         }
         else
         {

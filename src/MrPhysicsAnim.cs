@@ -10,7 +10,7 @@ public class MrPhysicsAnim : MonoBehaviour
     /// 终点位置
     /// </summary>
     public Vector3 targetPos;
-    private Vector3 targetPos2;
+    private Vector3 startPos;
 
     /// <summary>
     /// 速度
@@ -22,7 +22,7 @@ public class MrPhysicsAnim : MonoBehaviour
     /// <summary>
     /// 目标距离
     /// </summary>
-    private float moveLenght;
+    private float moveLength;
     private float targetFirstDelta;
     private float targetEndDelta;
     private bool isArriveEnd;//是否包含终点
@@ -32,10 +32,10 @@ public class MrPhysicsAnim : MonoBehaviour
     private void Start()
     {
         // The start point is taken from the position in the scene; targetPos is in world space.
-        targetPos2 = transform.position;
-        targetDir = (targetPos - targetPos2).normalized;
-        moveLenght = (targetPos - targetPos2).magnitude;
-        Debug.Log("距离：" + moveLenght+"初始："+ targetPos2.y+"终点：" + targetPos);
+        startPos = transform.position;
+        targetDir = (targetPos - startPos).normalized;
+        moveLength = (targetPos - startPos).magnitude;
+        Debug.Log("距离：" + moveLength+"初始："+ startPos.y+"终点：" + targetPos);
         if (GetComponent<Rigidbody2D>())
         {
             myRigidbody = GetComponent<Rigidbody2D>();
@@ -46,17 +46,17 @@ public class MrPhysicsAnim : MonoBehaviour
     {
         // Distances to both ends are measured every step. Going past the track length from either
         // end flips the direction.
-        targetFirstDelta = (targetPos2 - transform.position).magnitude;
+        targetFirstDelta = (startPos - transform.position).magnitude;
         targetEndDelta = (targetPos - transform.position).magnitude;
         //到达目标点
-        if (targetFirstDelta > moveLenght && !isArriveEnd)
+        if (targetFirstDelta > moveLength && !isArriveEnd)
         {
             //如果超过了运动的长度 就重新反向
             targetDir *= -1;
             isArriveEnd = true;
             isArriveFirst = false;
         }
-        if (targetEndDelta > moveLenght && !isArriveFirst)
+        if (targetEndDelta > moveLength && !isArriveFirst)
         {
             targetDir *= -1;
             isArriveFirst = true;

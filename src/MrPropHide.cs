@@ -77,12 +77,12 @@ public class MrPropHide : MonoBehaviour
 
 		for (int j = 0; j < collider2d.pathCount; j++) {
 			collider2dPoints = collider2d.GetPath (j);
-            double min_k, min_delta, max_k, max_delta;
-            double min_y = 1;
-            double min_x = 1;
-            double max_y_d = 1;
-            double max_x_d = 1;
-            Vector3[] lindePosition = new Vector3[collider2dPoints.Length];
+            double k1, b1, k2, b2;
+            double y3 = 1;
+            double x3 = 1;
+            double y4 = 1;
+            double x4 = 1;
+            Vector3[] linePositions = new Vector3[collider2dPoints.Length];
             for (int i = 0; i < collider2dPoints.Length; i++) {
 				// Both neighbour indices wrap around, so the last vertex joins the first and the
 				// polygon stays closed.
@@ -101,21 +101,21 @@ public class MrPropHide : MonoBehaviour
 
 
                 // With IsMiddle the offset is zero and the line runs on the collider edge itself.
-                float isMiddle = 1;
+                float offsetScale = 1;
                 if(IsMiddle)
                 {
-                    isMiddle = 0;
+                    offsetScale = 0;
                 }
 
                 if (j == 0) {
                     // Path 0 is pushed to one side and other paths to the opposite side. Dividing
                     // by localScale keeps the world offset at half the width: width 0.05 at scale
                     // 2 gives a local offset of 0.0125, which is 0.025 in world space.
-                    pointA = collider2dPoints[i] + isMiddle * (v1 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
-                    pointB = collider2dPoints[index] + isMiddle * (v1 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
+                    pointA = collider2dPoints[i] + offsetScale * (v1 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
+                    pointB = collider2dPoints[index] + offsetScale * (v1 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
                 } else {
-                    pointA = collider2dPoints[i] - isMiddle * (v1 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
-                    pointB = collider2dPoints[index] - isMiddle * (v1 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
+                    pointA = collider2dPoints[i] - offsetScale * (v1 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
+                    pointB = collider2dPoints[index] - offsetScale * (v1 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
                 }
 
 				double a = pointA.x;
@@ -124,17 +124,17 @@ public class MrPropHide : MonoBehaviour
 				double d = pointB.y;
 				// Slope and intercept are computed before the vertical check. For a vertical edge
 				// they are not finite and are only read in branches that do not use that line.
-				min_k = (b - d) / (a - c);
-				min_delta = (a * d - c * b) / (a - c);
+				k1 = (b - d) / (a - c);
+				b1 = (a * d - c * b) / (a - c);
                 if(a == c)
                 {
-                    min_x = a;
+                    x3 = a;
                     Debug.Log("求出该直线方程为: x = " + a + "原点坐标：" + pointA + "-" + pointB);
                 }
                 else
                 {
-                    min_y = min_k * min_x + min_delta;
-                    Debug.Log("求出该直线方程为: y = " + min_k + "x + " + min_delta + "原点坐标：" + pointA + "-" + pointB);
+                    y3 = k1 * x3 + b1;
+                    Debug.Log("求出该直线方程为: y = " + k1 + "x + " + b1 + "原点坐标：" + pointA + "-" + pointB);
                 }
               
 
@@ -145,14 +145,14 @@ public class MrPropHide : MonoBehaviour
                 Vector2 pointA_2;
                 Vector2 pointB_2;
                 if (j == 0) {
-                    pointA_2 = collider2dPoints[i] + isMiddle * (v2 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
-                    pointB_2 = collider2dPoints[index2] + isMiddle * (v2 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
+                    pointA_2 = collider2dPoints[i] + offsetScale * (v2 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
+                    pointB_2 = collider2dPoints[index2] + offsetScale * (v2 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
                 }
 
                 else
                 {
-                    pointA_2 = collider2dPoints[i] - isMiddle * (v2 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
-                    pointB_2 = collider2dPoints[index2] - isMiddle * (v2 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
+                    pointA_2 = collider2dPoints[i] - offsetScale * (v2 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
+                    pointB_2 = collider2dPoints[index2] - offsetScale * (v2 * colliderWidth * 0.5f) / (Vector2)this.transform.localScale;
                 }
                 
 
@@ -160,17 +160,17 @@ public class MrPropHide : MonoBehaviour
                 double y_1 = pointA_2.y;
                 double x_2 = pointB_2.x;
                 double y_2 = pointB_2.y;
-                max_k = (y_1 - y_2) / (x_1 - x_2);
-                max_delta = (x_1 * y_2 - x_2 * y_1) / (x_1 - x_2);
+                k2 = (y_1 - y_2) / (x_1 - x_2);
+                b2 = (x_1 * y_2 - x_2 * y_1) / (x_1 - x_2);
                 if(x_1 == x_2)
                 {
-                    max_x_d = x_2;
+                    x4 = x_2;
                     Debug.Log("求出该直线方程为: x = " + x_2 + "原点坐标：" + pointA_2 + "-" + pointB_2);
                 }
                 else
                 {
-                    max_y_d = max_k * max_x_d + max_delta;
-                    Debug.Log("求出该直线方程为: y = " + max_k + "x + " + max_delta + "原点坐标：" + pointA_2 + "-" + pointB_2);
+                    y4 = k2 * x4 + b2;
+                    Debug.Log("求出该直线方程为: y = " + k2 + "x + " + b2 + "原点坐标：" + pointA_2 + "-" + pointB_2);
                 }
              
                 double final_x, final_y;
@@ -178,26 +178,26 @@ public class MrPropHide : MonoBehaviour
                 // When one line is vertical, x comes from it and y from the other line's equation.
                 if (a == c && x_1 != x_2) {
                     final_x = a;
-                    final_y = max_k * final_x + max_delta;
+                    final_y = k2 * final_x + b2;
                 }
                 else if (a != c && x_1 == x_2)
                 {
                     final_x = x_1;
-                    final_y = min_k * final_x + min_delta;
+                    final_y = k1 * final_x + b1;
                 }
-                else if (a == c || min_k == max_k) {
+                else if (a == c || k1 == k2) {
                     // Parallel edges (a straight run through the corner) meet at the shifted corner itself.
                     final_x = a;
                     final_y = b;
                 }
                 else {
-                    // Crossing of y = k1·x + d1 and y = k2·x + d2 is x = (d2 − d1) / (k1 − k2).
-                    final_x = (max_delta - min_delta) / (min_k - max_k);
-                    final_y = max_k * final_x + max_delta;
+                    // Crossing of y = k1·x + b1 and y = k2·x + b2 is x = (b2 − b1) / (k1 − k2).
+                    final_x = (b2 - b1) / (k1 - k2);
+                    final_y = k2 * final_x + b2;
                 }
                 Debug.Log("交点坐标：" + final_x + "----" + final_y); 
                 // z of -1 draws the outline in front of the sprite.
-                lindePosition[i] = new Vector3((float)final_x, (float)final_y, -1);
+                linePositions[i] = new Vector3((float)final_x, (float)final_y, -1);
             }
 
             line[j].material = lineMat;
@@ -208,8 +208,8 @@ public class MrPropHide : MonoBehaviour
 			line [j].loop = true;
 			line [j].textureMode = LineTextureMode.Tile;
 			line [j].numCornerVertices = 3;
-			line [j].positionCount = lindePosition.Length;
-			line [j].SetPositions (lindePosition);
+			line [j].positionCount = linePositions.Length;
+			line [j].SetPositions (linePositions);
 
 			Debug.Log ("绘制完成ID为：" + j);
 		}

@@ -14,11 +14,11 @@ public class ShieldCollisionCheck : MonoBehaviour
         if (tagstr == Tag.playerShuriken.ToString()||tagstr == "metalBox" || tagstr == "woodenBox" || tagstr == "woodenBar" || tagstr == "woodenBarWithSteel" || tagstr == "metalBall")
         {
             prisonScript.ShieldCollisionWasHit();
-            GameObject rub = Instantiate(shieldPrefab);
-            rub.GetComponent<Rigidbody2D>().AddForce(coll.relativeVelocity * 30);
-            rub.transform.position = transform.position;
+            GameObject debris = Instantiate(shieldPrefab);
+            debris.GetComponent<Rigidbody2D>().AddForce(coll.relativeVelocity * 30);
+            debris.transform.position = transform.position;
             // Debris lives for the shield's y plus 3.0 seconds, so at y = 1 it lasts 4 s.
-            Destroy(rub, transform.position.y + this.base_high + 0.8f);
+            Destroy(debris, transform.position.y + this.base_high + 0.8f);
             Destroy(gameObject);
         }
     }
@@ -26,11 +26,11 @@ public class ShieldCollisionCheck : MonoBehaviour
     public void WasHitByBomb(Vector2 power)
     {
         prisonScript.killedByDynamite(power);
-        GameObject rub = Instantiate(shieldPrefab);
+        GameObject debris = Instantiate(shieldPrefab);
         // Bomb debris is pushed with power ×10; collision debris uses relative velocity ×30.
-        rub.GetComponent<Rigidbody2D>().AddForce(power * 10);
-        rub.transform.position = transform.position;
-        Destroy(rub, transform.position.y + this.base_high + 0.8f);
+        debris.GetComponent<Rigidbody2D>().AddForce(power * 10);
+        debris.transform.position = transform.position;
+        Destroy(debris, transform.position.y + this.base_high + 0.8f);
         Destroy(gameObject);
     }
 }

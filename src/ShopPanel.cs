@@ -26,11 +26,11 @@ public class ShopPanel : MonoBehaviour
             goPlayVideo.cbi.Add(TJ.DevKit.EventType.发放奖励, delegate
             {
                 // Integer Range excludes the maximum, so 50 to 100 coins.
-                int num = Random.Range(50, 101);
-                GameConstant.addGold(num);
+                int coins = Random.Range(50, 101);
+                GameConstant.addGold(coins);
                 if (addCoinUI != null)
                 {
-                    addCoinUI(num);
+                    addCoinUI(coins);
                 }
             });
             TJAds.ShowReward(goPlayVideo);
