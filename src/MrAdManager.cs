@@ -127,12 +127,12 @@ public class MrAdManager : MonoBehaviour
     }
     public void CommitBtnClick()
     {
-        MrAudioManager.Instance.PlayNorAudioByName("AudioClip/UI");
+        MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_button);
         CommentToChannel();
     }
     public void CommitPanelCloseClick()
     {
-        MrAudioManager.Instance.PlayNorAudioByName("AudioClip/UI");
+        MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_button);
         commitBg.DOScale(0, 0.3f).SetEase(Ease.InBack).OnComplete(() =>
         {
             commitPanel.gameObject.SetActive(false);
@@ -323,7 +323,7 @@ public class MrAdManager : MonoBehaviour
 
     public void RedeemOpenBtnClick()//打开兑换界面
     {
-        MrAudioManager.Instance.PlayNorAudioByName("AudioClip/UI");
+        MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_button);
         redeemInput.text = string.Empty;
         redeemBg.localScale = Vector3.zero;
         redeemPanel.gameObject.SetActive(true);
@@ -333,12 +333,12 @@ public class MrAdManager : MonoBehaviour
     }
     public void RedeemBtnClick()//点击兑换
     {
-        MrAudioManager.Instance.PlayNorAudioByName("AudioClip/UI");
+        MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_button);
         Debug.Log(RedeemCode(redeemInput.text));
     }
     public void RedeemPanelCloseClick()
     {
-        MrAudioManager.Instance.PlayNorAudioByName("AudioClip/UI");
+        MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_button);
         redeemBg.DOScale(0, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
         {
             redeemPanel.gameObject.SetActive(false);
@@ -497,7 +497,7 @@ public class MrAdManager : MonoBehaviour
     }
     public void PlayerCoinEffect()
     {
-        MrAudioManager.Instance.PlayNorAudioByName("AudioClip/coin");
+        MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_coin);
         coinEffect.Play();
     }
 }

@@ -53,7 +53,7 @@ public class MrBlockTNT : MonoBehaviour
         {
             return;
         }
-        MrAudioManager.Instance.PlayerPlayAudio("AudioClip/bomb");
+        MrAudioManager.Instance.PlayerPlayAudio(MrAudioManager.clip_bomb);
 
         for (int i = 0; i < psOjbs.Length; i++)
         {

@@ -120,7 +120,7 @@ public class MrBullet : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        MrAudioManager.Instance.PlayerPlayAudio("AudioClip/反弹音效");
+        MrAudioManager.Instance.PlayerPlayAudio(MrAudioManager.clip_bounce);
 
         collidTimes++;
         // Removed after its 16th collision.

@@ -101,7 +101,7 @@ public class MrGun : MonoBehaviour
             // ISTEST fires without checking the panel. In that case UseBullet is still called.
             if (MrUIManager.Instance.mrGamePanel.IsCanShoot() || MrGameController.Instance.ISTEST)
             {
-                MrAudioManager.Instance.PlayNorAudioByName("AudioClip/开枪音效");
+                MrAudioManager.Instance.PlayNorAudioByName(MrAudioManager.clip_gun);
 
                 isBtnDown = false;
                 var mrBullet = Instantiate(bullet, gunPointTrans.position, Quaternion.identity);

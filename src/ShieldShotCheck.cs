@@ -15,7 +15,7 @@ public class ShieldShotCheck : MonoBehaviour {
     {
         // Only playerShuriken strips protection, by that shuriken's damage. The object must carry
         // PlayerShuriken.
-        if(other.gameObject.tag == "playerShuriken")
+        if(other.gameObject.tag == Tag.playerShuriken.ToString())
         {
             if (transform.parent.gameObject.GetComponent<StandEnemy>() != null)
             {
